@@ -14,6 +14,7 @@ public class GameController : MonoBehaviour {
 	public SettingsScreen settingsScreen;
 	public StoreScreen storeScreen;
 	public AudioManager audioManager;
+	public InvalidFundsDialog invalidFundsDialog;
 	
 	public IIAPManager IAPManager { get; private set; }
 	public INativeManager NativeManager { get; private set; }

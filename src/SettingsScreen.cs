@@ -98,6 +98,8 @@ public class SettingsScreen : MonoBehaviour {
                                           -quickSpinLabelRect.y,
                                           Constants.ZIndex.Popup);
             button.onTouchUp += a => {
+                _nativeManager.OnAlertClosed += FeatureLockedAlertOnClose;
+                _nativeManager.ShowOptionAlert("Feature Locked", "This feature is locked.", "Cancel", "Unlock");
             };
             quickSpinButton = button;
         }

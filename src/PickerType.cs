@@ -1,0 +1,4 @@
+public enum PickerType
+{
+    Lines, Bets, Autoplay, Test
+}

@@ -57,7 +57,7 @@ public class TLUIToolkit : MonoBehaviour
 	/// <summary>Shown and touchable; a layout's child only while its layout is.</summary>
 	public bool IsTouchable(TLUIObject element)
 	{
-		return !element.hidden && Elements.Contains(element) && (element.Layout != null ? IsTouchable(element.Layout) : touchables.Contains(element));
+		return !element.hidden && (element.Layout != null ? Elements.Contains(element) && IsTouchable(element.Layout) : touchables.Contains(element));
 	}
 }
 

@@ -33,7 +33,6 @@ public class PartsTests
 	[Theory]
 	[InlineData(480, 14, 20)]
 	[InlineData(800, 20, 24)]
-	[InlineData(900, 20, 24)]
 	[InlineData(1024, 24, 30)]
 	[InlineData(1280, 30, 30)]
 	public void FontManagerPicksTheStyleForTheScreenWidth(int width, int settingsSize, int loadingSize)

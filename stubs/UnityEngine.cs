@@ -75,7 +75,6 @@ namespace UnityEngine
 
 		public Transform transform { get; private set; }
 		public IEnumerable<Component> Components { get { return components; } }
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value) { active = value; }

@@ -290,7 +290,7 @@ namespace UnityEngine
 		private static Dictionary<string, string> values;
 
 		public static string FilePath { get; set; } = Path.Combine(
-			Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "slots", "PlayerPrefs.txt");
+			Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "slots", "PlayerPrefs.txt");
 
 		private static Dictionary<string, string> Values
 		{

@@ -110,11 +110,12 @@ public class Lines : MonoBehaviour
         }
 
     /// <summary>
-    /// Stopping the coroutines leaves the pending group list set and raises no finished events.
+    /// Stopping the coroutines drops the pending group and raises no finished events.
     /// </summary>
     public void StopAllAnimations()
         {
         StopAllCoroutines();
+        linesToFlash = null;
 
         foreach (var item in lines)
             {

@@ -121,8 +121,8 @@ public class Popup : MonoBehaviour
 				var isItemLocked = true;
 				if (pickerType == PickerType.Bets)
 					{
-					// Bets: rows 2 to 4, the first three real bets, stay unlocked, and rows 5 and
-					// up are locked.
+					// Bets: rows 2 to 4, the first three real bets, are over 1.0 and stay locked,
+					// and rows 5 and up are unlocked. SelectAndClose refuses the same bets.
 					if (i >= 5)
 						isItemLocked = false;
 					}
@@ -130,7 +130,7 @@ public class Popup : MonoBehaviour
 					{
 					// Autoplay: row 8, which is value index 6, stays unlocked. SelectAndClose
 					// accepts that index.
-					if (i > 7)
+					if (i == 8)
 						isItemLocked = false;
 					}
 

@@ -131,7 +131,10 @@ public class GameTests : HostTest
 	public void ALockedAutoplayCountBringsTheAlert()
 	{
 		StartGame();
-		var screen = Run("tap btn_autoplay.png", "tap 10", "tap btn_ok.png");
+		Run("tap btn_autoplay.png");
+		// Every count but 5 shows a lock, 0 included.
+		Assert.Equal(7, Regex.Matches(Output.ToString(), "item locked").Count);
+		var screen = Run("tap 10", "tap btn_ok.png");
 		Assert.Contains("dialog \"Feature Locked\"", screen);
 	}
 

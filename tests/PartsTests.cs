@@ -30,6 +30,26 @@ public class PartsTests
 		Engine.Unload();
 	}
 
+	[Fact]
+	public void ALineFlashedAfterAStoppedGroupRaisesItsOwnEvent()
+	{
+		Engine.Unload();
+		var lines = new GameObject("Lines").AddComponent<Lines>();
+		lines.gameplayToolkit = new GameObject("GameplayToolkit").AddComponent<TLUIToolkit>();
+		Engine.RunFrame();
+		lines.FlashLines(new[] { 0, 1 });
+		Engine.RunFrame();
+		lines.StopAllAnimations();
+
+		var finishedLine = -1;
+		lines.FinishedFlashLine += (sender, args) => finishedLine = args.LineIndex;
+		lines.FlashLine(2);
+		for (int i = 0; i < 100 && finishedLine < 0; i++)
+			Engine.RunFrame();
+		Assert.Equal(2, finishedLine);
+		Engine.Unload();
+	}
+
 	[Theory]
 	[InlineData(480, 14, 20)]
 	[InlineData(800, 20, 24)]

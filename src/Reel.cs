@@ -29,7 +29,7 @@ public class Reel : MonoBehaviour {
 
     readonly object locker = new object();
 
-    private int pre_symbol_i = -1;
+    private int predeterminedStoppingIndex = -1;
 
     public event EventHandler ReelReadyToStop;
 
@@ -197,7 +197,7 @@ public class Reel : MonoBehaviour {
         lock (locker) {
             // Ignored unless stopped, so a repeated start never restarts a moving reel.
             if (state == ReelState.Stopped) {
-                this.pre_symbol_i = index;
+                this.predeterminedStoppingIndex = index;
 
                 yOffsetTotal = 0;
                 state = ReelState.Starting;
@@ -234,7 +234,7 @@ public class Reel : MonoBehaviour {
             isRunningTest = false;
             index = stoppingIndexForTest;
         } else {
-            index = pre_symbol_i;
+            index = predeterminedStoppingIndex;
         }
         return index;
     }

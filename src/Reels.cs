@@ -11,7 +11,7 @@ public class Reels : MonoBehaviour {
     public Reel reel2;
     public Reel reel3;
     public Reel reel4;
-    private int[] pre_reel_indexes;
+    private int[] predeterminedSymbolIndexes;
 
     public Lines lines;
     public Animations animations;
@@ -79,10 +79,10 @@ public class Reels : MonoBehaviour {
         isSpinning = true;
         
         // Targets are fixed before any reel moves. Each reel lands on its own index when stopped.
-        this.pre_reel_indexes = GetPredeterminedSymbolIndexes();
+        this.predeterminedSymbolIndexes = GetPredeterminedSymbolIndexes();
         
         for (int i = 0; i < reels.Length; i++) {
-            reels[i].StartSpin(pre_reel_indexes[i]);
+            reels[i].StartSpin(predeterminedSymbolIndexes[i]);
         }
 
         StartCoroutine(SpinForAWhileThenStop());
@@ -240,11 +240,11 @@ public class Reels : MonoBehaviour {
     }
 
     public int[] GetPredeterminedSymbolIndexes() {
-        this.pre_reel_indexes = new int[reels.Length];
+        this.predeterminedSymbolIndexes = new int[reels.Length];
         for (int i = 0; i < reels.Length; i++) {
             // The upper bound is exclusive, so every index on the reel is possible.
-            pre_reel_indexes[i] = UnityEngine.Random.Range(0, reels[i].GetNumberOfSymbolsOnReel());
+            predeterminedSymbolIndexes[i] = UnityEngine.Random.Range(0, reels[i].GetNumberOfSymbolsOnReel());
         }
-        return this.pre_reel_indexes;
+        return this.predeterminedSymbolIndexes;
     }
 }

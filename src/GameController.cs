@@ -97,8 +97,8 @@ public class GameController : MonoBehaviour {
 		return buffer;
 	}
 	
-	public void Perform(Action action, float withDelayInseconds = 0) {
-		StartCoroutine(DoPerform(action, withDelayInseconds));
+	public void Perform(Action action, float withDelayInSeconds = 0) {
+		StartCoroutine(DoPerform(action, withDelayInSeconds));
 	}
 	
 	private System.Collections.IEnumerator DoPerform(Action action, float delayInSeconds) {

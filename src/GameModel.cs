@@ -204,11 +204,11 @@ public class GameModel
             // higher one is kept; ties go to the wild run.
             if (winingSymbols.Any(s => s.IsWild)) // has wild
             {
-                var wildRecurrenceSymobols = FindRecurrenceSymbols(winingSymbols, true).ToArray();
-                var wildRecurrencePay = PayTable.GetPay(wildRecurrenceSymobols[0], wildRecurrenceSymobols.Length);
+                var wildRecurrenceSymbols = FindRecurrenceSymbols(winingSymbols, true).ToArray();
+                var wildRecurrencePay = PayTable.GetPay(wildRecurrenceSymbols[0], wildRecurrenceSymbols.Length);
                 if (wildRecurrencePay >= pay)
                 {
-                    recurrenceSymbols = wildRecurrenceSymobols;
+                    recurrenceSymbols = wildRecurrenceSymbols;
                     pay = wildRecurrencePay;
                 }
             }

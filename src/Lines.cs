@@ -17,7 +17,7 @@ public class Lines : MonoBehaviour
     void Start()
         {
 		// Top offsets for the 25 line sprites, one for each line in order.
-		float[] lineYPositionss = { 0.5f, 0.25f, 0.727f, 0.25f, 0.25f, 0.25f, 0.5f, 0.5f, 0.25f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f};
+		float[] lineYPositions = { 0.5f, 0.25f, 0.727f, 0.25f, 0.25f, 0.25f, 0.5f, 0.5f, 0.25f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f};
 
         lines = new TLUISprite[25];
         for (int i = 0; i < lines.Count(); i++)
@@ -27,7 +27,7 @@ public class Lines : MonoBehaviour
             line.scale = new Vector3(scale.x * 2f, scale.y * 2f, scale.z);
             line.hidden = true;
 
-			line.positionFromTop(lineYPositionss[i]);	
+			line.positionFromTop(lineYPositions[i]);	
 		
             lines[i] = line;
             }

@@ -107,7 +107,7 @@ public class GameModel
         }
         if (Balance <= 0) Balance = 1000;
         BetPerLine = 0.10m;
-        NumberOfLinesBetted = 25;
+        NumberOfLinesBetted = NUMBER_OF_LINES;
         SelectedNumberOfAutoplays = 5;
         Win = 0;
         FreeGameWinMultiplier = 3;

@@ -19,7 +19,7 @@ public class Lines : MonoBehaviour
 		// Top offsets for the 25 line sprites, one for each line in order.
 		float[] lineYPositions = { 0.5f, 0.25f, 0.727f, 0.25f, 0.25f, 0.25f, 0.5f, 0.5f, 0.25f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f};
 
-        lines = new TLUISprite[25];
+        lines = new TLUISprite[GameModel.SharedInstance.NumberOfLines];
         for (int i = 0; i < lines.Count(); i++)
             {
             var line = gameplayToolkit.SpriteWithName(string.Format("line{0}.png", i + 1), Constants.ZIndex.Lines);

@@ -258,7 +258,7 @@ public class Popup : MonoBehaviour
 		if (pickerType == PickerType.Lines)
 			{
 			// Index 0 shows 25 lines, so the index is 25 minus the lines bet.
-			return 25 - GameModel.SharedInstance.NumberOfLinesBetted;
+			return GameModel.SharedInstance.NumberOfLines - GameModel.SharedInstance.NumberOfLinesBetted;
 			}
 		else if (pickerType == PickerType.Bets)
 			{
@@ -284,7 +284,7 @@ public class Popup : MonoBehaviour
 		if (pickerType == PickerType.Lines)
 			{
 			// Turns the centred index back into a line count. Index 0 is 25 lines.
-			var lines = 25 - index;
+			var lines = GameModel.SharedInstance.NumberOfLines - index;
 			if (lines != GameModel.SharedInstance.NumberOfLinesBetted)
 				{
 				GameModel.SharedInstance.ChangeBetNumberOfLines(lines);

@@ -28,7 +28,6 @@ public class AutoplayGameManager : IGameManager
 		gameController.reels.ReelsStopped += ReelsOnStopped;
 		gameController.reels.FinishedFlashAllWinLines += ReelsOnFinishedFlashAllWinLines;
 
-		gameController.audioManager.SetGameMode (GameMode.Autoplay);
 		gameController.controlPanel.ChangeGameStateTo (GameState.AutoSpin);
 		gameController.Perform (PlayNextGame, 0.3f);
 	}

@@ -18,7 +18,7 @@ public class AndroidNativeManager : INativeManager
             {
                 // A single-button alert always reports index 0.
                 OnAlertClosed (this, new EventArgs<int> (0));
-            };
+            }
         };
     }
 
@@ -33,7 +33,7 @@ public class AndroidNativeManager : INativeManager
                 // reports index 1.
                 int button = (result == AndroidDialogResult.YES) ? 0 : 1;
                 OnAlertClosed (this, new EventArgs<int> (button));
-            };
+            }
         };
     }
 }

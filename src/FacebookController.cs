@@ -40,9 +40,8 @@ public class FacebookController : MonoBehaviour {
 	public void ShowRequestApp() {
 		if (FB.IsLoggedIn)
 		{
-			FacebookDelegate callback = onShowRequestDone;
 			var message = "Come play Mayan Treasures!";
-			FB.AppRequest(message, null, null, null, null, string.Empty, string.Empty, callback);
+			FB.AppRequest(message, null, null, null, null, string.Empty, string.Empty, onShowRequestDone);
 		}
 		else
 		{

@@ -20,7 +20,7 @@ public class Lines : MonoBehaviour
 		float[] lineYPositions = { 0.5f, 0.25f, 0.727f, 0.25f, 0.25f, 0.25f, 0.5f, 0.5f, 0.25f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.5f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f, 0.25f};
 
         lines = new TLUISprite[GameModel.SharedInstance.NumberOfLines];
-        for (int i = 0; i < lines.Count(); i++)
+        for (int i = 0; i < lines.Length; i++)
             {
             var line = gameplayToolkit.SpriteWithName(string.Format("line{0}.png", i + 1), Constants.ZIndex.Lines);
             var scale = line.scale;

@@ -69,7 +69,7 @@ public class Popup : MonoBehaviour
 			pickerToolkit.addToTouchables(scroller);
 			}
 
-		var textScaleAdjustment = (float)Screen.width / 1280f;
+		var textScaleAdjustment = Screen.width / 1280f;
 		text = new TLUIText(pickerToolkit, "textFont45", "textFont45.png");
 
 		// add items
@@ -192,7 +192,7 @@ public class Popup : MonoBehaviour
 	private void ScrollToIndex(int index, bool withAnimation = true)
 		{
 		// Each index moves the list up by one row height.
-		scroller.scrollTo((int)((0 - index) * itemHeight), withAnimation);
+		scroller.scrollTo((int)(-index * itemHeight), withAnimation);
 		}
 
 	private string[] GetPickerValues()

@@ -133,8 +133,7 @@ public class Reel : MonoBehaviour {
             speed = 3 * speed;
         }
 
-        float t = Time.deltaTime;
-        float delta = symbolHeight * t * speed;
+        float delta = symbolHeight * Time.deltaTime * speed;
         yOffsetTotal += delta;
 
         MoveSymbolDownBy(delta);
